@@ -62,7 +62,6 @@ public class AdsManager : MonoBehaviour
     {
       RequestBanner();
       RequestInterstitialGoogleAd();
-      SetInterstitialAdListener();
     }
 
     Singleton.Instance.PurchaseManager.OnFinishedInitializing.RemoveListener(AfterInitializeAdStuff);

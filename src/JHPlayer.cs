@@ -193,7 +193,7 @@ public class JHPlayer : MonoBehaviour
 
         Singleton.Instance.GameManager.PlayerDead();
         audio_manager.PlayDieSound();
-        audio_manager.ResetRisingSoundPitch();
+        audio_manager.ResetRiseAudioSound();
     }
 
     /// <summary>

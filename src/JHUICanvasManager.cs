@@ -294,6 +294,7 @@ public class JHUICanvasManager : MonoBehaviour
     public void SetPoints(float _p)
     {
         current_points_text.text = _p.ToString();
+        ChangePointUIColors(_p > color_ui_limit_change ? POINTS_UI_COLOR.DARK : POINTS_UI_COLOR.LIGHT);
     }
 
     public void ChangePointUIColors(POINTS_UI_COLOR _color)
