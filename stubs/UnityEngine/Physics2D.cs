@@ -95,7 +95,16 @@ namespace UnityEngine
         private static HashSet<long> triggers = new HashSet<long>();
         private static Dictionary<Collider2D, long> ids = new Dictionary<Collider2D, long>();
 
-        internal static void Clear() { contacts.Clear(); triggers.Clear(); ids.Clear(); gravity = new Vector2(0, -9.81f); }
+        private static int[] ignored = new int[32];
+
+        internal static void Clear() { contacts.Clear(); triggers.Clear(); ids.Clear(); ignored = new int[32]; gravity = new Vector2(0, -9.81f); }
+
+        /// <summary>The layer collision matrix of the project settings.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1] = ignore ? ignored[layer1] | 1 << layer2 : ignored[layer1] & ~(1 << layer2);
+            ignored[layer2] = ignore ? ignored[layer2] | 1 << layer1 : ignored[layer2] & ~(1 << layer1);
+        }
 
         private static List<T> Live<T>() where T : Component
         {
@@ -139,7 +148,7 @@ namespace UnityEngine
                     if (a.attachedRigidbody != body) continue;
                     foreach (Collider2D b in colliders)
                     {
-                        if (b.attachedRigidbody == body) continue;
+                        if (b.attachedRigidbody == body || (ignored[a.gameObject.layer] & 1 << b.gameObject.layer) != 0) continue;
                         Vector2 o = Overlap(a, b);
                         if (a.isTrigger || b.isTrigger)
                         {
