@@ -60,7 +60,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = false;
             Debug.Log("Interstitial " + id + " showing");
-            Host.Later(1f, () => { if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty); });
+            Host.Later(3f, () => { if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty); });
         }
 
         public void Destroy() { loaded = false; Debug.Log("Interstitial " + id + " destroyed"); }

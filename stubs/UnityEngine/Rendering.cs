@@ -56,10 +56,19 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) { return points[index]; }
     }
 
+    public enum ParticleSystemStopAction { None, Destroy }
+
+    /// <summary>Plays when its object is instantiated; with the Destroy stop action, the object goes when a play has lasted its duration.</summary>
     public class ParticleSystem : Component
     {
+        public class MainModule { public float duration = 1; public ParticleSystemStopAction stopAction; }
+        public MainModule main = new MainModule();
         public bool isPlaying, isPaused;
-        public void Play() { isPlaying = true; isPaused = false; }
+        public void Play()
+        {
+            isPlaying = true; isPaused = false;
+            if (main.stopAction == ParticleSystemStopAction.Destroy) Host.Later(main.duration, () => Destroy(gameObject));
+        }
         public void Stop() { isPlaying = false; isPaused = false; }
         public void Pause() { isPaused = true; }
         public void Simulate(float t, bool withChildren, bool restart) { if (restart) isPlaying = false; }
