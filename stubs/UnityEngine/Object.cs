@@ -186,7 +186,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) { Host.coroutines.RemoveAll(c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Host.coroutines.Remove(routine); }
-        public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
 
         public void Invoke(string method, float time)
         {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
@@ -14,7 +13,6 @@ namespace UnityEngine
         public float gravityScale = 1;
         public float mass = 1;
         public float angularDrag = 0.05f;
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 position
         {
             get { return transform.position; }
@@ -67,10 +65,8 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public Vector2 relativeVelocity { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
     }
@@ -140,7 +136,6 @@ namespace UnityEngine
             HashSet<long> now_triggers = new HashSet<long>();
             foreach (Rigidbody2D body in Live<Rigidbody2D>())
             {
-                if (body.bodyType != RigidbodyType2D.Dynamic) continue;
                 body.velocity += gravity * body.gravityScale * dt;
                 body.position += body.velocity * dt;
                 foreach (Collider2D a in colliders)
@@ -190,8 +185,8 @@ namespace UnityEngine
         // Both objects hear of the contact, each with the other's collider and the normal pointing at itself.
         private static void Notify(Contact c, string message)
         {
-            Host.SendToObject(c.a.gameObject, message, new Collision2D { collider = c.b, otherCollider = c.a, relativeVelocity = c.velocity, contacts = new[] { new ContactPoint2D { normal = c.normal, point = c.a.Center } } });
-            Host.SendToObject(c.b.gameObject, message, new Collision2D { collider = c.a, otherCollider = c.b, relativeVelocity = -c.velocity, contacts = new[] { new ContactPoint2D { normal = -c.normal, point = c.a.Center } } });
+            Host.SendToObject(c.a.gameObject, message, new Collision2D { collider = c.b, relativeVelocity = c.velocity, contacts = new[] { new ContactPoint2D { normal = c.normal, point = c.a.Center } } });
+            Host.SendToObject(c.b.gameObject, message, new Collision2D { collider = c.a, relativeVelocity = -c.velocity, contacts = new[] { new ContactPoint2D { normal = -c.normal, point = c.a.Center } } });
         }
 
         /// <summary>The nearest non-trigger collider on the mask's layers along the ray; a ray that starts inside a box hits it at distance 0.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public Color GetPixel(int x, int y) { return pixels[Math.Min(Math.Max(y, 0), height - 1) * width + Math.Min(Math.Max(x, 0), width - 1)]; }
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -53,7 +52,6 @@ namespace UnityEngine
         private Vector3[] points = new Vector3[0];
         public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 p) { points[index] = p; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public enum ParticleSystemStopAction { None, Destroy }
