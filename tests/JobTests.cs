@@ -87,10 +87,14 @@ public class JobTests : GameTest
     [Fact]
     public void FlingThePiece()
     {
+        Assert.True(Host.Click("Store") && Host.Click("ParabolaDebug") && Host.Click("StoreClose"));
         Host.Click("Play");
         Host.Press(400, 300);
         Host.Move(0, 0);
-        Assert.True(Host.Find<LineRenderer>().enabled);
+        Assert.True(scene.AimLine.enabled);
+        // The preview starts at the piece and rises along the launch.
+        Assert.Equal(10, scene.Parabola.positionCount);
+        Assert.True(scene.Parabola.GetPosition(1).y > 1);
         Host.Release();
         // The drag (-8, -6) is capped at 8 units, reversed and scaled by 1.4; a drag over 6 makes smoke.
         Assert.Equal(new Vector2(8.96f, 6.72f), S.Player.MyRigidbody.velocity);

@@ -52,6 +52,7 @@ namespace UnityEngine
         private Vector3[] points = new Vector3[0];
         public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 p) { points[index] = p; }
+        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public enum ParticleSystemStopAction { None, Destroy }
