@@ -88,7 +88,7 @@ namespace UnityEngine
 
         private class Contact { public Collider2D a, b; public Vector2 normal, velocity; }
         private static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
-        private static HashSet<long> triggers = new HashSet<long>();
+        private static Dictionary<long, Collider2D[]> triggers = new Dictionary<long, Collider2D[]>();
         private static Dictionary<Collider2D, long> ids = new Dictionary<Collider2D, long>();
 
         private static int[] ignored = new int[32];
@@ -132,27 +132,29 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             List<Collider2D> colliders = Live<Collider2D>();
+            Dictionary<Collider2D, Rigidbody2D> owner = new Dictionary<Collider2D, Rigidbody2D>();
+            foreach (Collider2D c in colliders) owner[c] = c.attachedRigidbody;
             Dictionary<long, Contact> now = new Dictionary<long, Contact>();
-            HashSet<long> now_triggers = new HashSet<long>();
+            Dictionary<long, Collider2D[]> now_triggers = new Dictionary<long, Collider2D[]>();
             foreach (Rigidbody2D body in Live<Rigidbody2D>())
             {
                 body.velocity += gravity * body.gravityScale * dt;
                 body.position += body.velocity * dt;
                 foreach (Collider2D a in colliders)
                 {
-                    if (a.attachedRigidbody != body) continue;
+                    if (owner[a] != body) continue;
                     foreach (Collider2D b in colliders)
                     {
-                        if (b.attachedRigidbody == body || (ignored[a.gameObject.layer] & 1 << b.gameObject.layer) != 0) continue;
+                        if (owner[b] == body || (ignored[a.gameObject.layer] & 1 << b.gameObject.layer) != 0) continue;
                         Vector2 o = Overlap(a, b);
                         if (a.isTrigger || b.isTrigger)
                         {
-                            if (o.x > 0 && o.y > 0) now_triggers.Add(Key(a, b));
+                            if (o.x > 0 && o.y > 0) now_triggers[Key(a, b)] = new[] { a, b };
                             continue;
                         }
                         if (o.x < -TOUCH || o.y < -TOUCH) continue;
                         Vector2 n = PushNormal(a, b, o);
-                        Rigidbody2D other = b.attachedRigidbody;
+                        Rigidbody2D other = owner[b];
                         Vector2 relative = body.velocity - (other != null ? other.velocity : Vector2.zero);
                         if (o.x > 0 && o.y > 0) body.position += n * Math.Min(o.x, o.y);
                         float into = Vector2.Dot(body.velocity, n);
@@ -169,17 +171,15 @@ namespace UnityEngine
             foreach (var c in now) if (contacts.ContainsKey(c.Key)) now[c.Key] = contacts[c.Key];
             contacts = now;
 
-            Dictionary<long, Collider2D[]> pairs = new Dictionary<long, Collider2D[]>();
-            foreach (Collider2D a in colliders)
-                foreach (Collider2D b in colliders)
-                    if (now_triggers.Contains(Key(a, b)) || triggers.Contains(Key(a, b))) pairs[Key(a, b)] = new[] { a, b };
-            foreach (var p in pairs)
-            {
-                string message = !triggers.Contains(p.Key) ? "OnTriggerEnter2D" : now_triggers.Contains(p.Key) ? "OnTriggerStay2D" : "OnTriggerExit2D";
-                Host.SendToObject(p.Value[0].gameObject, message, p.Value[1]);
-                Host.SendToObject(p.Value[1].gameObject, message, p.Value[0]);
-            }
+            foreach (var p in now_triggers) NotifyTrigger(p.Value, triggers.ContainsKey(p.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            foreach (var p in triggers) if (!now_triggers.ContainsKey(p.Key)) NotifyTrigger(p.Value, "OnTriggerExit2D");
             triggers = now_triggers;
+        }
+
+        private static void NotifyTrigger(Collider2D[] pair, string message)
+        {
+            Host.SendToObject(pair[0].gameObject, message, pair[1]);
+            Host.SendToObject(pair[1].gameObject, message, pair[0]);
         }
 
         // Both objects hear of the contact, each with the other's collider and the normal pointing at itself.
