@@ -23,6 +23,15 @@ public abstract class GameTest : IDisposable
 
     protected static Singleton S { get { return Singleton.Instance; } }
 
+    protected static JHGameManager.GAMESTATE State { get { return S.GameManager.CurrentState; } }
+
+    /// <summary>The canvas object of that name, active or not; under the named parent where one is given.</summary>
+    protected GameObject UI(string name, string parent = null)
+    {
+        GameObject root = parent == null ? scene.Canvas : UI(parent);
+        return Array.Find(root.GetComponentsInChildren<Transform>(true), t => t.gameObject.name == name).gameObject;
+    }
+
     public void Dispose()
     {
         Assert.Empty(Host.Errors);

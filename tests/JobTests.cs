@@ -10,15 +10,6 @@ using Xunit;
 /// <summary>One test per job of ../shared/JOBS.md, each playing the job's main path through the example's scene.</summary>
 public class JobTests : GameTest
 {
-    private static GameObject Find(GameObject root, string name)
-    {
-        return Array.Find(root.GetComponentsInChildren<Transform>(true), t => t.name == name).gameObject;
-    }
-
-    private GameObject UI(string name) { return Find(scene.Canvas, name); }
-
-    private static JHGameManager.GAMESTATE State { get { return S.GameManager.CurrentState; } }
-
     /// <summary>Presses on the screen's centre, drags by (dx, dy) pixels and releases.</summary>
     private static void Fling(float dx, float dy)
     {
@@ -235,7 +226,7 @@ public class JobTests : GameTest
         Assert.False(UI("FreeSkins").activeSelf);
         Assert.True(Host.Click("Skin_MULTICOLOR"));
         Host.Run(0.1f);
-        Assert.True(Find(UI("Skin_MULTICOLOR"), "lock_image").activeSelf);
+        Assert.True(UI("lock_image", "Skin_MULTICOLOR").activeSelf);
         Assert.Same(S.SkinManager.GetSkinAsset(JHSkinManager.SKIN.RED).skin_sprite, S.Player.GetComponent<SpriteRenderer>().sprite);
 
         Assert.True(Host.Click("StoreClose"));

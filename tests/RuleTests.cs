@@ -9,14 +9,6 @@ using STATE = JHGameManager.GAMESTATE;
 /// <summary>The rules under the jobs: limits and their edges, refusals, what a mode or a file must leave alone.</summary>
 public class RuleTests : GameTest
 {
-    private GameObject Ui(string name, string parent = null)
-    {
-        GameObject root = parent == null ? scene.Canvas : Ui(parent);
-        return root.GetComponentsInChildren<Transform>(true).First(t => t.gameObject.name == name).gameObject;
-    }
-
-    private static STATE State { get { return S.GameManager.CurrentState; } }
-
     private static AudioSource[] Sources { get { return S.AudioManager.GetComponentsInChildren<AudioSource>(); } }
 
     private static void Place(float x, float y, float vx = 0, float vy = 0)
@@ -58,10 +50,10 @@ public class RuleTests : GameTest
         Vector3 first = S.GameManager.PlayerSpawnPos.position;
 
         Assert.True(Host.Click("PowerButton"));
-        Assert.True(Ui("WatchVideoPanel").activeSelf);
+        Assert.True(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(STATE.UI, State);
         Assert.True(Host.Click("VideoClose"));
-        Assert.False(Ui("WatchVideoPanel").activeSelf);
+        Assert.False(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(STATE.PLAYING, State);
         Assert.Equal(first, S.GameManager.PlayerSpawnPos.position);
         Assert.Equal(20, S.PointsManager.HeightCost);
@@ -71,7 +63,7 @@ public class RuleTests : GameTest
         Host.Run(2);
         Assert.Equal(20, S.PointsManager.Points);
         Assert.True(Host.Click("PowerButton"));
-        Assert.False(Ui("WatchVideoPanel").activeSelf);
+        Assert.False(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(S.Player.transform.position, S.GameManager.PlayerSpawnPos.position);
         Assert.Equal(12, S.GameManager.PlayerSpawnPos.position.y, 2);
         Assert.Equal(40, S.PointsManager.HeightCost);
@@ -123,7 +115,7 @@ public class RuleTests : GameTest
         S.PointsManager.RecordPoints = record;
         Host.Quit();
         Start();
-        Assert.Equal(shows, Ui("Rate").activeSelf);
+        Assert.Equal(shows, UI("Rate").activeSelf);
     }
 
     [Fact]
@@ -168,11 +160,11 @@ public class RuleTests : GameTest
     {
         S.PointsManager.RecordPoints = 29;
         Assert.True(Host.Click("Store"));
-        Assert.True(Ui("lock_image", "Skin_RED").activeSelf);
+        Assert.True(UI("lock_image", "Skin_RED").activeSelf);
         Assert.False(Host.Click("Skin_RED"));
 
         // Sharing unlocks and chooses it; another skin is chosen after.
-        Assert.True(Ui("share_image", "Skin_CHICKEN").activeSelf);
+        Assert.True(UI("share_image", "Skin_CHICKEN").activeSelf);
         Assert.True(Host.Click("Skin_CHICKEN"));
         Assert.Equal(SkinSprite(JHSkinManager.SKIN.CHICKEN), S.Player.GetComponent<SpriteRenderer>().sprite);
         Assert.True(Host.Click("Skin_DEFAULT"));
@@ -182,7 +174,7 @@ public class RuleTests : GameTest
         Start();
         Assert.Equal(SkinSprite(JHSkinManager.SKIN.DEFAULT), S.Player.GetComponent<SpriteRenderer>().sprite);
         Assert.True(Host.Click("Store"));
-        Assert.False(Ui("share_image", "Skin_CHICKEN").activeSelf);
+        Assert.False(UI("share_image", "Skin_CHICKEN").activeSelf);
     }
 
     [Fact]
