@@ -26,7 +26,6 @@ public class JHGameManager : MonoBehaviour
 
     [SerializeField] private GameObject player_prefab;
     [SerializeField] private Transform player_spawn_pos; public Transform PlayerSpawnPos { get { return player_spawn_pos; } }
-    [SerializeField] private JHCheckPoint checkpoint;
     [SerializeField] private JHUIPowerButton checkpoint_power_button;
     [SerializeField] private EventSystem event_system; public EventSystem EventSystem { get { return event_system; } }
     [SerializeField] private float respawn_delay = 1;
@@ -110,7 +109,6 @@ public class JHGameManager : MonoBehaviour
     {
         Vector3 pos = Singleton.Instance.Player.transform.position;
         player_spawn_pos.position = pos;
-        checkpoint.transform.position = pos;
         checkpoint_power_button.UpdateLastHeightBought();
     }
 
@@ -129,6 +127,12 @@ public class JHGameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(respawn_delay);
         SpawnPlayer();
+        // Under an open panel the menu is the state that closing it returns to.
+        if (current_state == GAMESTATE.UI)
+        {
+            previous_state = GAMESTATE.MENU;
+            yield break;
+        }
         ChangeState(GAMESTATE.MENU);
     }
 }

@@ -68,7 +68,7 @@ public class JobTests : GameTest
         Assert.Equal(JHGameManager.GAMESTATE.PLAYING, State);
         foreach (string button in new[] { "Play", "Leaderboard", "Share", "Mode" })
             Assert.False(UI(button).activeInHierarchy, button);
-        Assert.Equal(20, S.PointsManager.HeightCost);
+        Assert.Equal(6, S.PointsManager.HeightCost);
         Fling(0, -200);
         Assert.Equal(new Vector2(0, 5.6f), S.Player.MyRigidbody.velocity);
         Host.Run(0.3f);
@@ -160,21 +160,21 @@ public class JobTests : GameTest
     [Fact]
     public void Checkpoint()
     {
-        S.Player.transform.position = new Vector3(13, 6, 0);
+        // The scene's cost: 6 above the height last bought.
+        S.Player.transform.position = new Vector3(25, 9, 0);
         Host.Click("Play");
         Host.Run(0.2f);
-        S.PointsManager.HeightCost = 5;
         Assert.True(Host.Click("PowerButton"));
-        Assert.Equal(new Vector3(13, 6, 0), scene.SpawnPoint.transform.position);
-        Assert.Equal(25, S.PointsManager.HeightCost);
+        Assert.Equal(new Vector3(25, 9, 0), scene.SpawnPoint.transform.position);
+        Assert.Equal(14, S.PointsManager.HeightCost);
 
-        S.Player.transform.position = new Vector3(25, 9, 0);
+        S.Player.transform.position = new Vector3(31, 12, 0);
         Host.Run(0.2f);
         Assert.True(Host.Click("PowerButton"));
         Assert.True(UI("WatchVideoPanel").activeSelf);
-        Assert.Equal(new Vector3(13, 6, 0), scene.SpawnPoint.transform.position);
-        Assert.True(Host.Click("Video"));
         Assert.Equal(new Vector3(25, 9, 0), scene.SpawnPoint.transform.position);
+        Assert.True(Host.Click("Video"));
+        Assert.Equal(new Vector3(31, 12, 0), scene.SpawnPoint.transform.position);
         Assert.False(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(JHGameManager.GAMESTATE.PLAYING, State);
     }
@@ -364,7 +364,7 @@ public class JobTests : GameTest
     public void PointsColour()
     {
         Host.Click("Play");
-        S.Player.transform.position = new Vector3(0, 600, 0);
+        S.Player.transform.position = new Vector3(0, 60, 0);
         Host.Run(0.1f);
         Assert.Equal(Color.white, scene.CurrentPoints.color);
         Assert.Equal(Color.white, scene.RecordPoints.color);

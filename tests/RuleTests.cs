@@ -41,12 +41,12 @@ public class RuleTests : GameTest
     [Fact]
     public void CheckpointVideoPromptBelowTheCostAndAFreeMoveAtIt()
     {
-        // On Step3 before the run: the tutorial is skipped, the power button shows; 8 points, cost 20.
-        Place(25, 9);
+        // On Step2 before the run: the tutorial is skipped, the power button shows; 5 points, cost 6.
+        Place(13, 6);
         Host.Run(0.2f);
         Assert.True(Host.Click("Play"));
         Host.Run(0.2f);
-        Assert.Equal(8, S.PointsManager.Points);
+        Assert.Equal(5, S.PointsManager.Points);
         Vector3 first = S.GameManager.PlayerSpawnPos.position;
 
         Assert.True(Host.Click("PowerButton"));
@@ -56,17 +56,17 @@ public class RuleTests : GameTest
         Assert.False(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(STATE.PLAYING, State);
         Assert.Equal(first, S.GameManager.PlayerSpawnPos.position);
-        Assert.Equal(20, S.PointsManager.HeightCost);
+        Assert.Equal(6, S.PointsManager.HeightCost);
 
-        // A best of 20 this run, exactly the cost, then at rest on the SoftStep.
-        Place(31, 21);
+        // A best of 6 this run, exactly the cost, then at rest on Step2.
+        Place(13, 7);
         Host.Run(2);
-        Assert.Equal(20, S.PointsManager.Points);
+        Assert.Equal(6, S.PointsManager.Points);
         Assert.True(Host.Click("PowerButton"));
         Assert.False(UI("WatchVideoPanel").activeSelf);
         Assert.Equal(S.Player.transform.position, S.GameManager.PlayerSpawnPos.position);
-        Assert.Equal(12, S.GameManager.PlayerSpawnPos.position.y, 2);
-        Assert.Equal(40, S.PointsManager.HeightCost);
+        Assert.Equal(6, S.GameManager.PlayerSpawnPos.position.y, 2);
+        Assert.Equal(12, S.PointsManager.HeightCost);
     }
 
     private static void Rise(float height, params string[] reached)
@@ -201,5 +201,25 @@ public class RuleTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(STATE.DEAD, State);
         Assert.False(S.AdManager.ShowingInterstitialAd);
+    }
+
+    [Fact]
+    public void ARespawnUnderTheOpenStoreLeavesTheMenuToReturnTo()
+    {
+        scene.SpawnPoint.transform.position = new Vector3(25, 9, 0);
+        Assert.True(Host.Click("Play"));
+        Place(-8, 3);
+        Host.Run(0.5f);
+        Assert.Equal(STATE.DEAD, State);
+        Assert.True(Host.Click("Store"));
+        Host.Run(1);
+        Assert.Equal(new Vector3(25, 9, 0), S.Player.transform.position);
+        Assert.True(Host.Click("StoreClose"));
+        Assert.Equal(STATE.MENU, State);
+
+        // The mode switch moves the resting piece, so a hard-mode run starts from the first spawn point.
+        Assert.True(Host.Click("Mode"));
+        Assert.True(Host.Click("Play"));
+        Assert.Equal(new Vector3(0, 1, 0), S.Player.transform.position);
     }
 }
