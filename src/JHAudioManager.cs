@@ -29,12 +29,35 @@ public class JHAudioManager : MonoBehaviour
         fx_source.PlayOneShot(_clip);
     }
 
-    public void PlayUISound() { Play(ui_clip); }
-    public void PlayLaunchEggSound() { Play(launch_egg_clip); }
-    public void PlayDieSound() { Play(die_clip); }
-    public void PlayRandomCrackSound() { Play(crack_clips[Random.Range(0, crack_clips.Length)]); }
-    public void PlayFreeCheckPointAudio() { Play(free_checkpoint_clip); }
-    public void PlayCanPlaceCPSound() { Play(can_place_cp_clip); }
+    public void PlayUISound()
+    {
+        Play(ui_clip);
+    }
+
+    public void PlayLaunchEggSound()
+    {
+        Play(launch_egg_clip);
+    }
+
+    public void PlayDieSound()
+    {
+        Play(die_clip);
+    }
+
+    public void PlayRandomCrackSound()
+    {
+        Play(crack_clips[Random.Range(0, crack_clips.Length)]);
+    }
+
+    public void PlayFreeCheckPointAudio()
+    {
+        Play(free_checkpoint_clip);
+    }
+
+    public void PlayCanPlaceCPSound()
+    {
+        Play(can_place_cp_clip);
+    }
 
     public void PlayRiseAudioSound()
     {

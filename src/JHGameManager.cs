@@ -42,7 +42,7 @@ public class JHGameManager : MonoBehaviour
             hardmode = value;
             // A piece resting in the menu goes to the spawn of the chosen mode.
             if (current_state == GAMESTATE.MENU && Singleton.Instance.Player != null)
-                Singleton.Instance.Player.transform.position = SpawnPosition();
+                Singleton.Instance.Player.transform.position = GetSpawnPosition();
         }
     }
 
@@ -66,14 +66,14 @@ public class JHGameManager : MonoBehaviour
         SpawnPlayer();
     }
 
-    private Vector3 SpawnPosition()
+    private Vector3 GetSpawnPosition()
     {
         return hardmode ? first_spawn_pos : player_spawn_pos.position;
     }
 
     private void SpawnPlayer()
     {
-        Instantiate(player_prefab, SpawnPosition(), Quaternion.identity);
+        Instantiate(player_prefab, GetSpawnPosition(), Quaternion.identity);
     }
 
     public void ChangeState(GAMESTATE _state)

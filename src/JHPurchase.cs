@@ -25,18 +25,20 @@ public class JHPurchase : MonoBehaviour, IStoreListener
     {
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         foreach (JHSkinManager.SKIN s in store_skins)
-            builder.AddProduct(SkinId(s), ProductType.NonConsumable);
+        {
+            builder.AddProduct(GetSkinId(s), ProductType.NonConsumable);
+        }
         builder.AddProduct(NO_ADS_ID, ProductType.NonConsumable);
 
         UnityPurchasing.Initialize(this, builder);
     }
 
-    private string SkinId(JHSkinManager.SKIN _skin)
+    private string GetSkinId(JHSkinManager.SKIN _skin)
     {
         return "skin_" + _skin.ToString().ToLower();
     }
 
-    private JHSampleButton[] SampleButtons()
+    private JHSampleButton[] GetSampleButtons()
     {
         // Inactive ones too: the store tabs may be hidden.
         return Singleton.Instance.CanvasManager.GetComponentsInChildren<JHSampleButton>(true);
@@ -46,12 +48,12 @@ public class JHPurchase : MonoBehaviour, IStoreListener
     {
         store_controller = controller;
 
-        foreach (JHSampleButton sb in SampleButtons())
+        foreach (JHSampleButton sb in GetSampleButtons())
         {
             if (!store_skins.Contains(sb.skin_asset.skin))
                 continue;
 
-            Product p = controller.products.WithID(SkinId(sb.skin_asset.skin));
+            Product p = controller.products.WithID(GetSkinId(sb.skin_asset.skin));
             sb.SetItemPrice(p.metadata.localizedPriceString);
             if (p.hasReceipt)
                 sb.SetAsBought();
@@ -71,7 +73,7 @@ public class JHPurchase : MonoBehaviour, IStoreListener
 
     public void BuyNonConsumableSkin(JHSkinManager.SKIN _skin)
     {
-        store_controller.InitiatePurchase(SkinId(_skin));
+        store_controller.InitiatePurchase(GetSkinId(_skin));
     }
 
     public void BuyNoAds()
@@ -89,9 +91,9 @@ public class JHPurchase : MonoBehaviour, IStoreListener
             return PurchaseProcessingResult.Complete;
         }
 
-        foreach (JHSampleButton sb in SampleButtons())
+        foreach (JHSampleButton sb in GetSampleButtons())
         {
-            if (SkinId(sb.skin_asset.skin) == id)
+            if (GetSkinId(sb.skin_asset.skin) == id)
                 sb.SetAsBought();
         }
 
