@@ -18,7 +18,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return this == o as Object; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -50,7 +49,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active_self; } }
         public bool activeInHierarchy { get { return active_self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool CompareTag(string t) { return tag == t; }
@@ -99,7 +97,6 @@ namespace UnityEngine
         [NonSerialized] internal GameObject game_object;
         public GameObject gameObject { get { return game_object; } }
         public Transform transform { get { return game_object.transform; } }
-        public string tag { get { return game_object.tag; } set { game_object.tag = value; } }
         public override string name { get { return game_object.name; } set { game_object.name = value; } }
         internal virtual void OnAdded() { }
         public bool CompareTag(string t) { return game_object.CompareTag(t); }
@@ -185,7 +182,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(IEnumerator routine) { Host.coroutines.RemoveAll(c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Host.coroutines.Remove(routine); }
 
         public void Invoke(string method, float time)
         {

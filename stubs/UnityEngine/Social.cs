@@ -24,6 +24,5 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportProgress(string id, double progress, Action<bool> callback);
-        void ReportScore(long score, string board, Action<bool> callback);
     }
 }
