@@ -102,6 +102,8 @@ public class AdsManager : MonoBehaviour
   {
     string id = "ADMOB_INTERSTITIAL_UNIT_ID";
 
+    if(this.interstitial_ad != null)
+    this.interstitial_ad.Destroy();
     this.interstitial_ad = new InterstitialAd(id);
     // Each new ad object gets its own close handler. The handler unhooks itself, so it never runs
     // twice.
@@ -258,7 +260,10 @@ public class AdsManager : MonoBehaviour
     {
       this.reward_based_video.Show();
     }
-  
+    else
+    {
+      Singleton.Instance.GameManager.EventSystem.gameObject.SetActive(true);
+    }
 
   }
   #endregion

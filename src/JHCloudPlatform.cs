@@ -83,7 +83,12 @@ public class JHCloudPlatform : JHPlatformBasic
     {
         sinking = true;
         move_speed = orig_move_speed;
-        StartCoroutine(MySinkRoutine());
+        // A routine left from an earlier fall that is still rising stops, so only one moves the
+        // platform.
+        if (my_sink_routine != null)
+            StopCoroutine(my_sink_routine);
+        my_sink_routine = MySinkRoutine();
+        StartCoroutine(my_sink_routine);
         Singleton.Instance.GameManager.OnDead.AddListener(ResetPlatformInstant);
     }
 
@@ -124,9 +129,8 @@ public class JHCloudPlatform : JHPlatformBasic
         Vector3 up = new Vector3(0, 1, 0);
         Vector3 down = new Vector3(0, -1, 0);
         Vector3 final_pos = initial_pos;
-        // final_pos is initial_pos plus y_fall_dist, so for the platform to end below its start,
-        // y_fall_dist must be negative.
-        final_pos.y += y_fall_dist;
+        // final_pos lies y_fall_dist below initial_pos, whatever the sign it is given with.
+        final_pos.y -= Mathf.Abs(y_fall_dist);
         Color final_color = new Color(1.0f, 1.0f, 1.0f, 0.2f);
         Color new_color = final_color;
 

@@ -96,6 +96,7 @@ public class JHInitialTutorialController : MonoBehaviour
     {
         canvas_manager.CPTutorialActive = false;
         game_manager.OnPlaying.RemoveListener(SetPlayer);
+        game_manager.OnPlaying.RemoveListener(CheckIfNeedToDestroy);
         Destroy(this.gameObject);
     }
 }

@@ -73,9 +73,9 @@ public class JHPlayServices : MonoBehaviour
         // guards the index below.
         if (achievements_array.Length <= current_height_achievement_counter) return;
 
-        // Advances one step per met condition and recurses, so a single big jump can pass several
-        // thresholds in one call; it stops at the first unmet or already achieved entry.
-        if (!achievements_array[current_height_achievement_counter].IsAchieved && achievements_array[current_height_achievement_counter].CheckCondition())
+        // Advances one step per entry already achieved or met now and recurses, so a single big jump
+        // can pass several thresholds in one call; it stops at the first unmet entry.
+        if (achievements_array[current_height_achievement_counter].IsAchieved || achievements_array[current_height_achievement_counter].CheckCondition())
         {
             current_height_achievement_counter++;
             CheckHeightAchievement();

@@ -154,6 +154,7 @@ public class JHPlayer : MonoBehaviour
         }
 
         //sonido de golpe fuerte
+        if(crash_speed > crash_limit_to_make_sound)
         audio_manager.PlayRandomCrackSound();
     }
 

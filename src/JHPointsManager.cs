@@ -85,8 +85,10 @@ public class JHPointsManager : MonoBehaviour
     {
         if (player_t.position.y <= ground.transform.position.y)
         {
-            // At or below ground the run's best height is reset.
+            // At or below ground the run's best height and the current points are reset.
             points = 0;
+            current_points = 0;
+            canvas_manager.SetPoints(current_points);
             return;
         }
 

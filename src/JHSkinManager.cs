@@ -203,9 +203,9 @@ public class JHSkinManager : MonoBehaviour
         {
             for (int y = 0; y < NumberOfRows; y++)
             {
-                // Only fully opaque sampled pixels produce a tile, so transparent areas give no
-                // fragment.
-                if (SourceSprite.texture.GetPixel(x, y).a >= 1f)
+                // Only tiles whose centre pixel is fully opaque produce a fragment, so transparent
+                // areas give none.
+                if (SourceSprite.texture.GetPixel((int)(x * size + size / 2), (int)(y * size + size / 2)).a >= 1f)
                 {
                     Rect TileRect = new Rect(x * size, y * size, size, size);
                     TileSprites[x, y] = Sprite.Create(SourceSprite.texture, TileRect, Vector2.zero, PixelsToUnits);

@@ -656,7 +656,7 @@ public class JHUICanvasManager : MonoBehaviour
                 break;
             // Any language not listed falls back to the English texts.
             default:
-                watch_video_text.text = "Go Higher!\nor\nWatch a video to get a FREE checkpoint! DEFAULT";
+                watch_video_text.text = "Go Higher!\nor\nWatch a video to get a FREE checkpoint!";
                 video_button_text.text = "video";
                 more_soon_text.text = "Under Development!\nMore To Come Soon!\nThank You For Playing!";
                 rate_app_text.text = "Do you like this game?\nPlease rate!\nThank you!";

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Experimental.U2D;
@@ -232,6 +233,23 @@ public class JobTests : GameTest
         Assert.True(Host.Click("StoreClose"));
         Assert.Equal(JHGameManager.GAMESTATE.MENU, State);
         Assert.False(UI("StorePanel").activeSelf);
+
+        // A 16 x 16 skin clear above its bottom half: 8 x 4 of its 2-pixel tiles are opaque.
+        Texture2D texture = new Texture2D(16, 16);
+        for (int x = 0; x < 16; x++)
+            for (int y = 0; y < 8; y++)
+                texture.SetPixel(x, y, Color.white);
+        JHSkinAsset half = ScriptableObject.CreateInstance<JHSkinAsset>();
+        half.skin = JHSkinManager.SKIN.RED;
+        half.skin_sprite = Sprite.Create(texture, new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 4);
+        half.particle_prefab = new GameObject("Particles");
+        GameObject skins = new GameObject("Skins");
+        skins.SetActive(false);
+        JHSkinManager manager = skins.AddComponent<JHSkinManager>();
+        manager.NumberOfColumns = manager.NumberOfRows = 8;
+        typeof(JHSkinManager).GetField("skin_assets", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, new[] { half });
+        skins.SetActive(true);
+        Assert.Equal(32, manager.dictionary_slices_pool[JHSkinManager.SKIN.RED].slices_pool[0].transform.childCount);
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using GooglePlayGames;
 using UnityEngine;
@@ -87,6 +88,13 @@ public class RuleTests : GameTest
         Assert.True(Host.Click("Play"));
         Rise(60, "50");
         Rise(120, "50", "100");
+
+        // The first asset still achieved from an earlier session is passed over.
+        Start();
+        FieldInfo assets = typeof(JHPlayServices).GetField("achievements_array", BindingFlags.Instance | BindingFlags.NonPublic);
+        typeof(JHAchievementAsset).GetField("achieved", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(((JHAchievementAsset[])assets.GetValue(S.PlayServices))[0], true);
+        Assert.True(Host.Click("Play"));
+        Rise(120, "100");
     }
 
     [Fact]
