@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Experimental.U2D;
@@ -247,7 +246,7 @@ public class JobTests : GameTest
         skins.SetActive(false);
         JHSkinManager manager = skins.AddComponent<JHSkinManager>();
         manager.NumberOfColumns = manager.NumberOfRows = 8;
-        typeof(JHSkinManager).GetField("skin_assets", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, new[] { half });
+        GameScene.Set(manager, "skin_assets", new[] { half });
         skins.SetActive(true);
         Assert.Equal(32, manager.dictionary_slices_pool[JHSkinManager.SKIN.RED].slices_pool[0].transform.childCount);
     }

@@ -91,8 +91,8 @@ public class RuleTests : GameTest
 
         // The first asset still achieved from an earlier session is passed over.
         Start();
-        FieldInfo assets = typeof(JHPlayServices).GetField("achievements_array", BindingFlags.Instance | BindingFlags.NonPublic);
-        typeof(JHAchievementAsset).GetField("achieved", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(((JHAchievementAsset[])assets.GetValue(S.PlayServices))[0], true);
+        JHAchievementAsset[] assets = (JHAchievementAsset[])typeof(JHPlayServices).GetField("achievements_array", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(S.PlayServices);
+        GameScene.Set(assets[0], "achieved", true);
         Assert.True(Host.Click("Play"));
         Rise(120, "100");
     }
