@@ -139,7 +139,7 @@ public class JHCloudPlatform : JHPlatformBasic
 
         while (true)
         {
-            if (player_touching_patflorm)
+            if (player_touching_platform)
             {
                 time_not_touching_platform = 0.0f;
                 transform.Translate(down * move_speed * Time.fixedDeltaTime);

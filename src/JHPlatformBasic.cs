@@ -11,7 +11,7 @@ public class JHPlatformBasic : MonoBehaviour
 
     protected Collider2D my_collider;
     protected JHPlayer player;
-    protected bool player_touching_patflorm;
+    protected bool player_touching_platform;
 
     public bool BreaksPlayer { get { return breaks_player; } }
 
@@ -56,11 +56,11 @@ public class JHPlatformBasic : MonoBehaviour
 
     public virtual void PlatformLogicEnter()
     {
-        player_touching_patflorm = true;
+        player_touching_platform = true;
     }
 
     public virtual void PlatformLogicExit()
     {
-        player_touching_patflorm = false;
+        player_touching_platform = false;
     }
 }

@@ -46,10 +46,10 @@ public class JHPlayServices : MonoBehaviour
         PlayGamesPlatform.InitializeInstance(configuration);
         PlayGamesPlatform.Activate();
 
-        SignInTest();
+        SignIn();
     }
 
-    private void SignInTest()
+    private void SignIn()
     {
         if(!PlayGamesPlatform.Instance.localUser.authenticated)
             PlayGamesPlatform.Instance.Authenticate(SignInCallback, false);

@@ -346,7 +346,7 @@ public class JHUICanvasManager : MonoBehaviour
         Singleton.Instance.AudioManager.PlayUISound();
     }
 
-    public void HideStoreCanvas(bool _return_to_previouse_state = false)
+    public void HideStoreCanvas(bool _return_to_previous_state = false)
     {
         store_ui.SetActive(false);
         StoreButtonUI.SetActive(true);
@@ -364,7 +364,7 @@ public class JHUICanvasManager : MonoBehaviour
         // UI state set by ShowStoreCanvas.
         Singleton.Instance.GameManager.OnUIDisable.Invoke();
 
-        if(_return_to_previouse_state)
+        if(_return_to_previous_state)
         {
             Singleton.Instance.GameManager.ReturnToPreviousState();
         }
@@ -506,7 +506,7 @@ public class JHUICanvasManager : MonoBehaviour
     /// Mirrors ShowWatchVideoForPowerUI and follows the same OnUIDisable-then-optional-return order
     /// as HideStoreCanvas.
     /// </summary>
-    public void HideWatchVideoForPowerUI(bool _return_to_previouse_state = false)
+    public void HideWatchVideoForPowerUI(bool _return_to_previous_state = false)
     {
         store_button_ui.SetActive(true);
         watch_video_for_power_UI.SetActive(false);
@@ -515,7 +515,7 @@ public class JHUICanvasManager : MonoBehaviour
 
         Singleton.Instance.GameManager.OnUIDisable.Invoke();
 
-        if (_return_to_previouse_state)
+        if (_return_to_previous_state)
         {
             Singleton.Instance.GameManager.ReturnToPreviousState();
         }
