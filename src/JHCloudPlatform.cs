@@ -47,7 +47,7 @@ public class JHCloudPlatform : JHPlatformBasic
         {
             // A landing faster than 40 makes the player go straight through: the collider is
             // switched off for one second, and the base enter logic is skipped.
-            if (_collision.relativeVelocity.magnitude > Mathf.Abs(40.0f))
+            if (_collision.relativeVelocity.magnitude > 40.0f)
             {
                 Debug.Log(_collision.relativeVelocity.magnitude);
                 PlayerFall();

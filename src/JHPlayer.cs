@@ -14,7 +14,7 @@ public class JHPlayer : MonoBehaviour
     /// <summary>
     /// Read by other classes to tell whether the piece is resting on a solid or cloud platform.
     /// </summary>
-    [SerializeField] private bool is_grounded = false; public bool IsGrounded {get { if(is_grounded){return true; }else{ return false; }}}
+    [SerializeField] private bool is_grounded = false; public bool IsGrounded {get {return is_grounded;}}
     [SerializeField] private bool god_mode = false;
     //propiedades
     [SerializeField] private float crash_limit = 2;

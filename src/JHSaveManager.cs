@@ -37,7 +37,7 @@ public class JHSaveManager : MonoBehaviour
     public bool CheckIfSkinAlreadyShared(JHSkinManager.SKIN _s)
     {
         // Contains is linear, and duplicates can be added, because the list does not deduplicate.
-        return shared_skins_list.Contains(_s) ? true : false;
+        return shared_skins_list.Contains(_s);
     }
 
     //save

@@ -96,7 +96,6 @@ public class JHTouchGamePlayControl : MonoBehaviour
     {
         if (line_parabola == null) return;
 
-        float angle = _angle;
         float power = _force.magnitude * force_amount;
 
         float x = 0;
@@ -109,10 +108,9 @@ public class JHTouchGamePlayControl : MonoBehaviour
         {
             t = i * time_step;
 
-            x = power * Mathf.Cos(Mathf.Deg2Rad * angle) * t * _sign;
-            // Preview of the arc from the player using the current gravity; subtracting the
-            // negative of -0.5*g*t² adds it, and g is negative.
-            y = power * Mathf.Sin(Mathf.Deg2Rad * angle) * t - (-0.5f * Physics2D.gravity.y * Mathf.Pow(t, 2));
+            x = power * Mathf.Cos(Mathf.Deg2Rad * _angle) * t * _sign;
+            // Preview of the arc from the player under the current gravity, whose y is negative.
+            y = power * Mathf.Sin(Mathf.Deg2Rad * _angle) * t + 0.5f * Physics2D.gravity.y * Mathf.Pow(t, 2);
 
             line_parabola.SetPosition(i, new Vector3(x + player.transform.position.x, y + player.transform.position.y, 0));
         }
@@ -252,7 +250,7 @@ public class JHTouchGamePlayControl : MonoBehaviour
 
         Vector2 horizontal = Vector2.one;
         // Gives the horizontal sign so the unsigned angle can be mirrored to the left side.
-        horizontal.x *= 1 * Mathf.Sign(current_dir.x);
+        horizontal.x *= Mathf.Sign(current_dir.x);
         horizontal.y = 0;
 
         if(show_parabola_debug)
